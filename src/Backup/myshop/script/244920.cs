@@ -241,9 +241,9 @@ namespace SeltaVo.myShop.Script
             myForm.MasterTableRow["Dman"] = ds.Tables[0].Rows[0]["Dman"];
 
             strSQL = "SELECT t1.sheetid,t1.goodsid,t2.barcode,t2.goodslname,t1.CategoryID,t1.placeid,t3.placename as placename,t1.saleprice,t1.price,t1.qty*t1.price as money,t1.qty,t1.SaleTaxrate "
-                 +" FROM saleshipitem t1,goods t2,outer place t3 "
-                 +" WHERE t1.goodsid=t2.goodsid and t1.sheetid='" + strShipSheetIDLiteral + "'"
-                 +" and t1.placeid=t3.placeid and t3.shopid='"+strShopIDLiteral+"'";
+                 +" FROM saleshipitem t1 join goods t2 on t1.goodsid=t2.goodsid "
+                 +" left join place t3 on t1.placeid=t3.placeid and t3.shopid='"+strShopIDLiteral+"'"
+                 +" WHERE t1.sheetid='" + strShipSheetIDLiteral + "'";
 
             DataSet ds1 = myForm.ExecDataSet(strSQL);
 
