@@ -48,8 +48,8 @@ namespace SeltaVo.mySHOP.Forms
         public DataTable DetailDataTable1;
         private DataAccess myDB;
         private BindingSource master = new BindingSource(), detail = new BindingSource();
-        private DataGridView sheets = new DataGridView { Name = "Sheets", Dock = DockStyle.Top, Height = 160 };
-        private RsGrid lines = new RsGrid { Name = "RsGrid", Dock = DockStyle.Fill };
+        private DataGridView sheets = new DataGridView { Name = "Sheets", Dock = DockStyle.Top, Height = 160, AllowUserToAddRows = false };
+        private RsGrid lines = new RsGrid { Name = "RsGrid", Dock = DockStyle.Fill, AllowUserToAddRows = false };
         private Button btnNew = new Button { Name = "btnNew", Text = "新增", Height = 30 }, btnCheck = new Button { Name = "btnCheck", Text = "审核", Height = 30 };
         private Label status = new Label { Name = "Status", Dock = DockStyle.Bottom };
         private bool held;
@@ -93,18 +93,17 @@ namespace SeltaVo.mySHOP.Forms
         public void SetMasterFieldReadOnly(string field, bool readOnly) { sheets.Columns[field].ReadOnly = readOnly; }
         public void SetDetail1FieldReadOnly(string field, bool readOnly) { lines.Columns[field].ReadOnly = readOnly; }
 
-        // 脚本填表时停止控件刷新和字段事件
+        // 脚本填表时停用控件和字段事件
         public void DisableControls()
         {
             held = true;
-            detail.RaiseListChangedEvents = false;
+            Enabled = false;
         }
 
         public void EnableControls()
         {
             held = false;
-            detail.RaiseListChangedEvents = true;
-            detail.ResetBindings(false);
+            Enabled = true;
         }
 
         protected override void OnLoad(EventArgs e)
