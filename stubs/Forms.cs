@@ -47,7 +47,7 @@ namespace SeltaVo.mySHOP.Forms
         public Dictionary<string, EventHandler<SetTextEventArgs>> Detail1SetText = new Dictionary<string, EventHandler<SetTextEventArgs>>();
         public DataTable DetailDataTable1;
         private DataAccess myDB;
-        private BindingSource master = new BindingSource(), detail = new BindingSource();
+        private BindingSource master = new BindingSource();
         private DataGridView sheets = new DataGridView { Name = "Sheets", Dock = DockStyle.Top, Height = 160, AllowUserToAddRows = false };
         private RsGrid lines = new RsGrid { Name = "RsGrid", Dock = DockStyle.Fill, AllowUserToAddRows = false };
         private Button btnNew = new Button { Name = "btnNew", Text = "新增", Height = 30 }, btnCheck = new Button { Name = "btnCheck", Text = "审核", Height = 30 };
@@ -62,9 +62,8 @@ namespace SeltaVo.mySHOP.Forms
             Height = 600;
             master.DataSource = ExecDataSet("select * from saleshipret0 order by sheetid").Tables[0];
             DetailDataTable1 = ExecDataSet("select * from saleshipretitem0 where false").Tables[0];
-            detail.DataSource = DetailDataTable1;
             sheets.DataSource = master;
-            lines.DataSource = detail;
+            lines.DataSource = DetailDataTable1;
             master.CurrentChanged += RowChanged;
             DetailDataTable1.ColumnChanging += (sender, e) =>
             {
