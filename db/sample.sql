@@ -14,3 +14,4 @@ insert into saleshipitem values ('S1', 'G1', '10', 'A1', 6.00, 5.50, 2.5, 13),
     ('S1', 'G2', '20', 'B1', 12.00, 11.00, 3, 13), ('S3', 'G2', '20', 'A1', 12.00, 11.00, 1, 13);
 insert into saleshipret0 (sheetid, flag, shipsheetid) values ('R1', 1, null), ('R2', 0, 'S3');
 insert into saleshipret values ('R0', 'S4');
+insert into saleshipretitem0 values ('R2', 'G2', '6900002', '酱油500ml', '20', 'A1', '一号货架', 12.00, 11.00, 1, 13, 1, 11);

@@ -1,5 +1,5 @@
 // 替身(stand-in)：代替 mySHOP 的窗体部分(SeltaVo.mySHOP.Forms、SeltaVo.XmlForm)。
-// 单据窗体的主表是 saleshipret0 的单据；明细1 只有本窗体录入的行，不读已存的行，也不保存。
+// 单据窗体的主表是 saleshipret0 的单据，明细1 是当前单据在 saleshipretitem0 里的行；都不保存。
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -114,7 +114,14 @@ namespace SeltaVo.mySHOP.Forms
 
         private void RowChanged(object sender, EventArgs e)
         {
-            if (master.Current != null && OnAfterRowChanged != null)
+            if (master.Current == null)
+                return;
+            // 读入当前单据已存的明细
+            held = true;
+            DetailDataTable1.Clear();
+            DetailDataTable1.Merge(ExecDataSet("select * from saleshipretitem0 where sheetid='" + Convert.ToString(MasterTableRow["sheetid"]).Replace("'", "''") + "'").Tables[0]);
+            held = false;
+            if (OnAfterRowChanged != null)
                 OnAfterRowChanged(this, new RowChangedEventArgs { Row = MasterTableRow });
         }
 

@@ -24,6 +24,13 @@ public class ReturnSheetTests : IDisposable
 
     private void Click(string name) { Find<Button>(name).PerformClick(); }
 
+    // 选中单据列表的第 row 行：0 是 R1(已审核)，1 是 R2(未审核)
+    private void Select(int row)
+    {
+        DataGridView sheets = Find<DataGridView>("Sheets");
+        sheets.CurrentCell = sheets.Rows[row].Cells[0];
+    }
+
     // 新增单据并按提货单号提货
     private void Fetch(string pickSheetID)
     {
@@ -56,11 +63,10 @@ public class ReturnSheetTests : IDisposable
     public void OnlyUncheckedSheetOfSelfRunShopCanFetch()
     {
         Open("01");
-        DataGridView sheets = Find<DataGridView>("Sheets");
-        sheets.CurrentCell = sheets.Rows[1].Cells[0];
+        Select(1);
         Assert.Equal("R2", form.MasterTableRow["sheetid"]);
         Assert.False(Find<RsButton>("Button2_1").ReadOnly);
-        sheets.CurrentCell = sheets.Rows[0].Cells[0];
+        Select(0);
         Assert.True(Find<RsButton>("Button2_1").ReadOnly);
         Assert.False(Find<RsGrid>("RsGrid").Columns["qty"].ReadOnly);
     }
@@ -88,6 +94,13 @@ public class ReturnSheetTests : IDisposable
         Assert.Equal(DBNull.Value, lines[1]["placename"]);
         Assert.Equal(3m, lines[1]["outqty"]);
         Assert.Equal(33m, lines[1]["pvalue"]);
+        Assert.Equal(2, Find<RsGrid>("RsGrid").RowCount);
+        // 已存的未审核单据：读入的明细标为删除，换成提货单的行
+        Select(1);
+        Assert.Equal(1, Find<RsGrid>("RsGrid").RowCount);
+        Find<RsTextEdit>("rsTextEdit2_6").EditValue = "P1";
+        Click("Button2_1");
+        Assert.Equal(DataRowState.Deleted, lines[0].RowState);
         Assert.Equal(2, Find<RsGrid>("RsGrid").RowCount);
     }
 
@@ -117,6 +130,12 @@ public class ReturnSheetTests : IDisposable
         form.DetailDataTable1.Rows[1]["qty"] = 0m;
         Click("btnCheck");
         Assert.Equal("商品[G2]的退货数量为0，不能审核！", Find<Label>("Status").Text);
+        // 已存单据提货后，标为删除的明细不再审核
+        Select(1);
+        Find<RsTextEdit>("rsTextEdit2_6").EditValue = "P1";
+        Click("Button2_1");
+        Click("btnCheck");
+        Assert.Equal("单据已审核", Find<Label>("Status").Text);
     }
 
     [Fact]

@@ -165,7 +165,7 @@ namespace SeltaVo.myShop.Script
         private void OnBeforeCheck1(object sender, ConfirmEventArgs e)
         {                
             foreach(DataRow r in myForm.DetailDataTable1.Rows)
-                if (Convert.ToDouble(r["qty"]) <= 0)
+                if (r.RowState != DataRowState.Deleted && Convert.ToDouble(r["qty"]) <= 0)
                 {
                     e.Cancel = true;
                     e.ErrorMessage = "商品[" + r["goodsid"].ToString() + "]的退货数量为0，不能审核！";                    
@@ -251,8 +251,8 @@ namespace SeltaVo.myShop.Script
             myForm.DisableControls();
             try
             {
-                while (myForm.DetailDataTable1.Rows.Count > 0) // 清空
-                    myForm.DetailDataTable1.Rows[0].Delete();
+                for (int i = myForm.DetailDataTable1.Rows.Count - 1; i >= 0; i--) // 清空
+                    myForm.DetailDataTable1.Rows[i].Delete();
 
                 if (ds1.Tables[0].Rows.Count != 0)
                 {
