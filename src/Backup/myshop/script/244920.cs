@@ -151,7 +151,7 @@ namespace SeltaVo.myShop.Script
 
         private void OnAfterFormLoad(object sender, EventArgs e)
         {            
-            object shoptype=myForm.GetSQLValue("select shoptype from shop where shopid='"+Convert.ToString(myValue.CurrentShopID).Replace("'", "''")+"'");
+            object shoptype=myForm.GetSQLValue("select shoptype from shop where shopid='"+myValue.CurrentShopID.Replace("'", "''")+"'");
             if (shoptype != null) CurShopType = Convert.ToInt32(shoptype);
             if (CurShopType==12 || CurShopType==22)//联营店不能新增单据
             {
@@ -214,7 +214,7 @@ namespace SeltaVo.myShop.Script
                 throw new Exception("该提货单还未出货，请重新输入！");
             string shipsheetid = Convert.ToString(ds.Tables[0].Rows[0]["sheetid"]);
             string strShipSheetIDLiteral = shipsheetid.Replace("'", "''");
-            string strShopIDLiteral = Convert.ToString(myValue.CurrentShopID).Replace("'", "''");
+            string strShopIDLiteral = myValue.CurrentShopID.Replace("'", "''");
 
             strSQL = "select sheetid from saleshipret0 where shipsheetid='" + strShipSheetIDLiteral + "'";
             if (myForm.GetSQLValue(strSQL) != null)
@@ -288,7 +288,7 @@ namespace SeltaVo.myShop.Script
             object goodstypeid = myForm.GetSQLValue("select goodstypeid from goods where goodsid='" + Convert.ToString(e.Row["goodsid"]).Replace("'", "''") + "'");
             if (goodstypeid == null) return;
             if ((Convert.ToInt32(goodstypeid)!=2)
-                && (Convert.ToDecimal(Convert.ToInt32(e.ProposedValue)) != Convert.ToDecimal(e.ProposedValue)))
+                && (Convert.ToInt32(e.ProposedValue) != Convert.ToDecimal(e.ProposedValue)))
                 throw new Exception("非称重商品不能输入小数!");            
         }
     }
