@@ -52,7 +52,7 @@ namespace SeltaVo.mySHOP.Forms
         private RsGrid lines = new RsGrid { Name = "RsGrid", Dock = DockStyle.Fill, AllowUserToAddRows = false };
         private Button btnNew = new Button { Name = "btnNew", Text = "新增", Height = 30 }, btnCheck = new Button { Name = "btnCheck", Text = "审核", Height = 30 };
         private Label status = new Label { Name = "Status", Dock = DockStyle.Bottom };
-        private bool held;
+        private bool filling;
 
         public BaseSheetForm(DataAccess db)
         {
@@ -68,7 +68,7 @@ namespace SeltaVo.mySHOP.Forms
             DetailDataTable1.ColumnChanging += (sender, e) =>
             {
                 EventHandler<SetTextEventArgs> handler;
-                if (!held && Detail1SetText.TryGetValue(e.Column.ColumnName, out handler))
+                if (!filling && Detail1SetText.TryGetValue(e.Column.ColumnName, out handler))
                     handler(this, new SetTextEventArgs { Row = e.Row, ProposedValue = e.ProposedValue });
             };
             lines.DataError += (sender, e) => status.Text = e.Exception.Message;
@@ -95,13 +95,13 @@ namespace SeltaVo.mySHOP.Forms
         // 脚本填表时停用控件和字段事件
         public void DisableControls()
         {
-            held = true;
+            filling = true;
             Enabled = false;
         }
 
         public void EnableControls()
         {
-            held = false;
+            filling = false;
             Enabled = true;
         }
 
@@ -117,10 +117,10 @@ namespace SeltaVo.mySHOP.Forms
             if (master.Current == null)
                 return;
             // 读入当前单据已存的明细
-            held = true;
+            filling = true;
             DetailDataTable1.Clear();
             DetailDataTable1.Merge(ExecDataSet("select * from saleshipretitem0 where sheetid='" + Convert.ToString(MasterTableRow["sheetid"]).Replace("'", "''") + "'").Tables[0]);
-            held = false;
+            filling = false;
             if (OnAfterRowChanged != null)
                 OnAfterRowChanged(this, new RowChangedEventArgs { Row = MasterTableRow });
         }

@@ -26,15 +26,15 @@ namespace SeltaVo.mySHOP.Forms
             // 处理函数：OnX、Master_OnX 接窗体的事件，<控件>_OnX 接控件的事件，Detail1_<字段>_OnSetText 接明细字段
             foreach (MethodInfo method in scriptType.GetMethods(flags))
             {
-                int at = method.Name.LastIndexOf("_On") + 1;
-                string owner = method.Name.Substring(0, Math.Max(at - 1, 0));
+                int eventStart = method.Name.LastIndexOf("_On") + 1;
+                string owner = method.Name.Substring(0, Math.Max(eventStart - 1, 0));
                 if (owner.StartsWith("Detail1_"))
                 {
                     form.Detail1SetText[owner.Substring(8)] = (EventHandler<SetTextEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<SetTextEventArgs>), script, method);
                     continue;
                 }
                 object source = owner == "" || owner == "Master" ? form : form.Controls.Find(owner, true).FirstOrDefault();
-                EventInfo ev = source == null ? null : source.GetType().GetEvent(method.Name.Substring(at));
+                EventInfo ev = source == null ? null : source.GetType().GetEvent(method.Name.Substring(eventStart));
                 if (ev != null) ev.AddEventHandler(source, Delegate.CreateDelegate(ev.EventHandlerType, script, method));
             }
             return form;
