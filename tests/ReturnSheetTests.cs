@@ -31,12 +31,18 @@ public class ReturnSheetTests : IDisposable
         sheets.CurrentCell = sheets.Rows[row].Cells[0];
     }
 
+    // 按提货单号提货
+    private void PickUp(string pickSheetID)
+    {
+        Find<RsTextEdit>("rsTextEdit2_6").EditValue = pickSheetID;
+        Click("Button2_1");
+    }
+
     // 新增单据并按提货单号提货
     private void Fetch(string pickSheetID)
     {
         Click("btnNew");
-        Find<RsTextEdit>("rsTextEdit2_6").EditValue = pickSheetID;
-        Click("Button2_1");
+        PickUp(pickSheetID);
     }
 
     [Fact]
@@ -98,8 +104,7 @@ public class ReturnSheetTests : IDisposable
         // 已存的未审核单据：读入的明细标为删除，换成提货单的行
         Select(1);
         Assert.Equal(1, Find<RsGrid>("RsGrid").RowCount);
-        Find<RsTextEdit>("rsTextEdit2_6").EditValue = "P1";
-        Click("Button2_1");
+        PickUp("P1");
         Assert.Equal(DataRowState.Deleted, lines[0].RowState);
         Assert.Equal(2, Find<RsGrid>("RsGrid").RowCount);
     }
@@ -132,8 +137,7 @@ public class ReturnSheetTests : IDisposable
         Assert.Equal("商品[G2]的退货数量为0，不能审核！", Find<Label>("Status").Text);
         // 已存单据提货后，标为删除的明细不再审核
         Select(1);
-        Find<RsTextEdit>("rsTextEdit2_6").EditValue = "P1";
-        Click("Button2_1");
+        PickUp("P1");
         Click("btnCheck");
         Assert.Equal("单据已审核", Find<Label>("Status").Text);
     }
